@@ -128,7 +128,7 @@ namespace TorvaNor
                 string strCreatePath = "";
                 for (int i = 0; i < lpath.Count; i++)
                 {
-                    strCreatePath += lpath[i] + @"\";
+                    strCreatePath += lpath[i] + System.IO.Path.DirectorySeparatorChar;
                     System.IO.Directory.CreateDirectory(strCreatePath);//创建目录，若已存在，则不会重复创建
                 }
             }

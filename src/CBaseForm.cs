@@ -24,6 +24,7 @@ namespace TorvaNor
         public string m_UserName = "";
         public CBaseForm()
         {
+            InitializeComponent();
         }
         #region IBase Members
 

@@ -80,9 +80,8 @@ namespace TorvaNor
         {
             if (null != mStream)
             {
-                // The field keeps the closed stream, so fnWrite after fnClose throws instead of
-                // skipping the write.
                 mStream.Close();
+                mStream = null;
             }
         }
     }

@@ -152,7 +152,7 @@ namespace TorvaNor
             except.Add("Default.prisatro");
             except.Add("Language.prisatro");
 
-            // This throws if the Project folder does not exist yet; nothing here creates it.
+            Directory.CreateDirectory(System.Windows.Forms.Application.StartupPath + "\\Project");
             DirectoryInfo info = new DirectoryInfo(System.Windows.Forms.Application.StartupPath + "\\Project");
             FileInfo[] szTmps = info.GetFiles("*.prisatro");
             for (int i = 0; i < szTmps.Length; i++)

@@ -9,14 +9,6 @@ using System.Reflection;
 namespace TorvaNor
 {
     /// <summary>
-    /// Callback called on every valid cell click, before the tree list handles expanding or
-    /// editing.
-    /// </summary>
-    public interface ITreeListCellClick
-    {
-        void fnTreeListCellClick(CDataGridCell cell ,DataGridViewCellMouseEventArgs e);
-    }
-    /// <summary>
     /// Shows a CCfgBase tree in a DataGridView: each node is a CDataGridRow, and collapsed children
     /// stay in mlSubRow without being in the grid rows.
     /// </summary>
@@ -116,7 +108,7 @@ namespace TorvaNor
         }
 
         /// <summary>
-        /// With no row, rebuilds the whole tree from the top-level rows; with a row, copies its
+        /// With no row, rebuilds the whole tree from the top-level row; with a row, copies its
         /// config and rebuilds the children from mlSubRow, so the result follows the rows rather
         /// than the live config children.
         /// </summary>
@@ -132,7 +124,7 @@ namespace TorvaNor
                     CDataGridRow tmpRow = (CDataGridRow)mThis.Rows[i];
                     if (tmpRow.mpParent == null)
                     {
-                        cfg.SubNodes.Add(new CCfgBase(this.fnGetCfg(tmpRow)));
+                        cfg = this.fnGetCfg(tmpRow);
                     }
                 }
             }
@@ -392,6 +384,10 @@ namespace TorvaNor
                 {
                     iIndex = iIndex + 1;
                     this.mThis.Rows.Insert(iIndex, row);
+                }
+                else
+                {
+                    iIndex = row.Index;
                 }
                 foreach (var item in row.mlSubRow)
                 {

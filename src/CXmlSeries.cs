@@ -80,8 +80,7 @@ namespace TorvaNor
             return cur;
         }
         /// <summary>
-        /// Looks up the root by the object's ToString text, so it returns null unless ToString
-        /// yields the element name.
+        /// The document element of the serialised object; null on any serialisation failure.
         /// </summary>
         static public XmlElement fnObjectToXmlElement(object obj)
         {
@@ -94,7 +93,7 @@ namespace TorvaNor
                     serializer.Serialize(sw, obj);
 
                     doc.LoadXml(sw.ToString());
-                    return (XmlElement)doc.SelectSingleNode(obj.ToString());
+                    return doc.DocumentElement;
                 }
             }
             catch(Exception ex)

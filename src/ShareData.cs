@@ -246,9 +246,12 @@ namespace TorvaNor
                     szRecord.Add(strOne);
                 }
 
-                // Reading resets the header to empty: count 0 and next offset 8.
-                m_mappingAccess.Write(0, 0);
-                m_mappingAccess.Write(4, 8);
+                // Reading with bClear resets the header to empty: count 0 and next offset 8.
+                if (bClear)
+                {
+                    m_mappingAccess.Write(0, 0);
+                    m_mappingAccess.Write(4, 8);
+                }
             }
             catch (System.Exception)
             {
