@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Xunit;
 
@@ -16,6 +17,16 @@ namespace TorvaNor.Tests
             Assert.True(User.Instance.fnAddUser("boss", "pw", "pw", ERole.Admin));
             Assert.Equal(ERole.Admin, User.Instance.fnCheckUser("boss", "pw"));
             return project;
+        }
+
+        /// <summary>
+        /// The call shows one message box and answers false.
+        /// </summary>
+        static void fnRefused(Func<bool> call)
+        {
+            bool ok = true;
+            Assert.Single(Ui.fnCloseBoxes(() => ok = call()));
+            Assert.False(ok);
         }
 
         [Fact]
@@ -47,19 +58,14 @@ namespace TorvaNor.Tests
         public void AddingUsersFollowsTheRoleRules()
         {
             fnLoginAdmin();
-            bool ok = true;
-            Assert.Single(Ui.fnCloseBoxes(() => ok = User.Instance.fnAddUser("eng", "a", "b", ERole.Engineer)));
-            Assert.False(ok);
-            Assert.Single(Ui.fnCloseBoxes(() => ok = User.Instance.fnAddUser("boss", "a", "a", ERole.Engineer)));
-            Assert.False(ok);
-            Assert.Single(Ui.fnCloseBoxes(() => ok = User.Instance.fnAddUser("top", "a", "a", ERole.Super)));
-            Assert.False(ok);
+            fnRefused(() => User.Instance.fnAddUser("eng", "a", "b", ERole.Engineer));
+            fnRefused(() => User.Instance.fnAddUser("boss", "a", "a", ERole.Engineer));
+            fnRefused(() => User.Instance.fnAddUser("top", "a", "a", ERole.Super));
             Assert.True(User.Instance.fnAddUser("peer", "a", "a", ERole.Admin));
             Assert.True(User.Instance.fnAddUser("op", "a", "a", ERole.Operator));
 
             User.Instance.mRole = ERole.Operator;
-            Assert.Single(Ui.fnCloseBoxes(() => ok = User.Instance.fnAddUser("op2", "a", "a", ERole.Operator)));
-            Assert.False(ok);
+            fnRefused(() => User.Instance.fnAddUser("op2", "a", "a", ERole.Operator));
             Assert.Equal(ERole.Unknow, User.Instance.fnGetUserRole("op2"));
         }
 
@@ -68,22 +74,16 @@ namespace TorvaNor.Tests
         {
             fnLoginAdmin();
             Assert.True(User.Instance.fnAddUser("eng", "a", "a", ERole.Engineer));
-            bool ok = true;
-            Assert.Single(Ui.fnCloseBoxes(() => ok = User.Instance.fnUpdateUser("eng", "b", "c", ERole.Engineer)));
-            Assert.False(ok);
-            Assert.Single(Ui.fnCloseBoxes(() => ok = User.Instance.fnUpdateUser("ghost", "b", "b", ERole.Engineer)));
-            Assert.False(ok);
-            Assert.Single(Ui.fnCloseBoxes(() => ok = User.Instance.fnUpdateUser("eng", "b", "b", ERole.Super)));
-            Assert.False(ok);
+            fnRefused(() => User.Instance.fnUpdateUser("eng", "b", "c", ERole.Engineer));
+            fnRefused(() => User.Instance.fnUpdateUser("ghost", "b", "b", ERole.Engineer));
+            fnRefused(() => User.Instance.fnUpdateUser("eng", "b", "b", ERole.Super));
             Assert.True(User.Instance.fnUpdateUser("eng", "b", "b", ERole.Operator));
             Assert.Equal(ERole.Operator, User.Instance.fnGetUserRole("eng"));
             Assert.Equal(ERole.Operator, User.Instance.fnCheckUser("eng", "b"));
 
             User.Instance.mRole = ERole.Admin;
-            Assert.Single(Ui.fnCloseBoxes(() => ok = User.Instance.fnDeleteUser("boss")));
-            Assert.False(ok);
-            Assert.Single(Ui.fnCloseBoxes(() => ok = User.Instance.fnDeleteUser("ghost")));
-            Assert.False(ok);
+            fnRefused(() => User.Instance.fnDeleteUser("boss"));
+            fnRefused(() => User.Instance.fnDeleteUser("ghost"));
             Assert.True(User.Instance.fnDeleteUser("eng"));
             Assert.Equal(ERole.Unknow, User.Instance.fnGetUserRole("eng"));
             User.Instance.mRole = ERole.Operator;
