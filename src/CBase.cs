@@ -97,10 +97,10 @@ namespace TorvaNor
         #endregion
         public static string fnGetLocalPath(string strFileName)
         {
-            // Any colon is taken to mean an absolute path. "cfg\a.xml" becomes StartupPath +
-            // "\cfg\a.xml", while "D:\a.xml" is returned unchanged.
+            // Any colon is taken to mean an absolute path. "cfg\a.xml" becomes StartupPath + the
+            // folder separator + "cfg\a.xml", while "D:\a.xml" is returned unchanged.
             if (strFileName.IndexOf(":") >= 0) return strFileName;
-            return Application.StartupPath + @"\" + strFileName;
+            return Application.StartupPath + System.IO.Path.DirectorySeparatorChar + strFileName;
         }
         //修改OCX中的绝对路径为相对路径，合法范围内：任一key含有启动路径则截取Startup之后的部分
         public static string fnSpliteAbsPath(string strPathName)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using Xunit;
 
@@ -43,7 +44,6 @@ namespace TorvaNor.Tests
         protected override void fnAddText(string sText, uint iColor = 0xff000000) { mlCalls.Add("add " + sText); }
         protected override void fnClearText() { mlCalls.Add("clear"); }
         protected override void fnChangeLanguage() { mlCalls.Add("language"); }
-        public override void fnSetImage(string sPath) { mlCalls.Add("image " + sPath); }
     }
 
     public class MessageTests
@@ -148,12 +148,26 @@ namespace TorvaNor.Tests
             root.fnSendMessage(MsgDefine.UI_TextShow, "Lamp", "on", "FF00FF00");
             root.fnSendMessage(MsgDefine.UI_TextAdd, "Lamp", "more", "FF000000");
             root.fnSendMessage(MsgDefine.UI_TextClear, "Lamp");
-            root.fnSendMessage(MsgDefine.UI_SetImage, "Lamp", "img\\a.png");
+            string image = Path.Combine(Application.StartupPath, "probe.png");
+            using (Bitmap bitmap = new Bitmap(4, 4))
+            {
+                bitmap.Save(image);
+            }
+            try
+            {
+                root.fnSendMessage(MsgDefine.UI_SetImage, "Lamp", "probe.png");
+            }
+            finally
+            {
+                File.Delete(image);
+            }
+            Assert.Equal(new Size(4, 4), lamp.BackgroundImage.Size);
+            Assert.Null(other.BackgroundImage);
             root.fnSendMessage(MsgDefine.UI_SetBkColor, "Lamp", "FFFF0000");
             root.fnSendMessage(MsgDefine.UI_ViewShow, "Lamp", false);
             root.fnSendMessage(MsgDefine.UI_ViewEnable, "Lamp", false);
             root.fnSendMessage(MsgDefine.Msg_ChangeLanguage);
-            Assert.Equal(new[] { "set on FF00FF00", "add more", "clear", "image img\\a.png", "language" }, lamp.mlCalls);
+            Assert.Equal(new[] { "set on FF00FF00", "add more", "clear", "language" }, lamp.mlCalls);
             Assert.Equal(Color.FromArgb(255, 255, 0, 0).ToArgb(), lamp.BackColor.ToArgb());
             Assert.False(lamp.Visible);
             Assert.False(lamp.Enabled);

@@ -85,7 +85,7 @@ namespace TorvaNor.Tests
         [Fact]
         public void PathsResolveUnderTheProgramAndFoldersAreMade()
         {
-            Assert.Equal(Application.StartupPath + "\\cfg\\a.xml", CBase.fnGetLocalPath("cfg\\a.xml"));
+            Assert.Equal(Application.StartupPath + Path.DirectorySeparatorChar + "cfg\\a.xml", CBase.fnGetLocalPath("cfg\\a.xml"));
             Assert.Equal("D:\\a.xml", CBase.fnGetLocalPath("D:\\a.xml"));
             Assert.Equal("img/a.png", CBase.fnSpliteAbsPath(Application.StartupPath + "/img/a.png"));
             Assert.Equal("/elsewhere/a.png", CBase.fnSpliteAbsPath("/elsewhere/a.png"));
