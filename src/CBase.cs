@@ -108,8 +108,8 @@ namespace TorvaNor
             if (strPathName.Contains(Application.StartupPath))
             {
                 // The +1 skips the separator. With StartupPath "C:\App", "C:\App\img\a.png"
-                // becomes "img\a.png".
-                int from = Application.StartupPath.Length + 1;
+                // becomes "img\a.png", and "C:\App" itself becomes "".
+                int from = Math.Min(Application.StartupPath.Length + 1, strPathName.Length);
                 int length = strPathName.Length - from;
                 return strPathName.Substring(from, length);
             }

@@ -109,12 +109,8 @@ namespace TorvaNor
             if (strMsg == "MSG_Role_Change")
             {
                 m_RoleCurrent = (ERole)obj2;
-                // A role change re-enables the view unless its enable role is Operator. fnEnable
-                // still applies the role limit.
-                if (m_RoleEnable != ERole.Operator)
-                {
-                    fnEnable(true);
-                }
+                // A role change re-enables the view, and fnEnable applies the role limit.
+                fnEnable(true);
             }
             else if(strMsg == "Msg_TL_EventEditBegin")
             {
@@ -269,8 +265,10 @@ namespace TorvaNor
         public virtual void fnSetImage(string sPath)
         {
             // The path is resolved against the startup folder unless it contains a colon. The
-            // image is stretched to fill the control.
+            // image is stretched to fill the control, and the image it replaces is released.
+            Image imgOld = mControl.BackgroundImage;
             mControl.BackgroundImage = Image.FromFile(CBase.fnGetLocalPath(sPath));
+            if (null != imgOld) imgOld.Dispose();
             mControl.BackgroundImageLayout = ImageLayout.Stretch;
         }
         public virtual void fnSetBkColor(Color clr)

@@ -112,8 +112,8 @@ namespace TorvaNor
             for (int i = 0; i < SubNodes.Count; i++)
             {
                 // The new node goes in at pCfgAfter's index, which places it before pCfgAfter. If
-                // pCfgAfter is not found, it is appended.
-                if (SubNodes[i] == pCfgAfter)
+                // pCfgAfter itself, not an equal sibling, is not found, it is appended.
+                if (object.ReferenceEquals(SubNodes[i], pCfgAfter))
                 {
                     pNode.mpParent = this;
                     SubNodes.Insert(i, pNode);

@@ -107,8 +107,8 @@ namespace TorvaNor
             {
                 // Spaces are removed first, so "FF 06 0A" and "FF060A" both give three bytes.
                 s = s.Replace(" ", "");
-                // With an odd length the last Substring throws; the error is logged and the array
-                // returns partly filled.
+                // With an odd length or a non-hex digit the conversion throws; the error is logged
+                // and null is returned.
                 vBuffer = new byte[s.Length / 2];
                 for (int i = 0; i < s.Length; i += 2)
                     vBuffer[i / 2] = Convert.ToByte(s.Substring(i, 2), 16);
@@ -116,6 +116,7 @@ namespace TorvaNor
             catch (Exception ex)
             {
                 CLog.fnLog(ex.Message);
+                vBuffer = null;
             }
 
             return vBuffer;

@@ -146,7 +146,8 @@ namespace TorvaNor
                 p.DashPattern = new float[] { 1, 3 };
                 p.Width = 1;
                 p.SetLineCap(System.Drawing.Drawing2D.LineCap.SquareAnchor, System.Drawing.Drawing2D.LineCap.Custom, System.Drawing.Drawing2D.DashCap.Flat);
-                p.CustomEndCap = new System.Drawing.Drawing2D.AdjustableArrowCap(4, 3, true);
+                System.Drawing.Drawing2D.AdjustableArrowCap cap = new System.Drawing.Drawing2D.AdjustableArrowCap(4, 3, true);
+                p.CustomEndCap = cap;
 
                 int x = rc.X - miOffset/2;
                 int y = rc.Y + rc.Height/2;
@@ -161,6 +162,8 @@ namespace TorvaNor
                 {
                     graphics.DrawLine(p, x, y, x+3, y);
                 }
+                cap.Dispose();
+                p.Dispose();
             }
         }
     }

@@ -56,11 +56,11 @@ namespace TorvaNor
                     CBase.fnCreateFolder(szTmps[1]);
                 }
 
-                WritePrivateProfileString(sSection, sKey, sValue, sFile);
+                iRet = WritePrivateProfileString(sSection, sKey, sValue, sFile);
             }
 
-            // Always reports true, even if the second write also fails.
-            return true;
+            // Reports false when the second write also fails.
+            return 0 != iRet;
         }
     }
 }

@@ -150,12 +150,14 @@ namespace TorvaNor
         {
             if (m_shareData == null)
             {
-                m_shareData = new ShareData();
-                m_shareData.MemName = "ITCLOG";
+                ShareData shareData = new ShareData();
+                shareData.MemName = "ITCLOG";
                 // The 10 MB size applies only if this process is the first to create the map;
                 // later opens reuse the existing size.
-                m_shareData.MemSize = 10 * 1024 * 1024;
-                m_shareData.fnOpen();
+                shareData.MemSize = 10 * 1024 * 1024;
+                // Kept only when opening did not throw, so a later call opens again.
+                shareData.fnOpen();
+                m_shareData = shareData;
             }
         }
         #endregion

@@ -14,6 +14,7 @@ namespace TorvaNor
         string sFolder = "";
         string sFileName = "";
         int iCreateDay = 0;
+        string sFullName = "";
 
         /// <summary>
         /// 设置地址路径
@@ -26,36 +27,41 @@ namespace TorvaNor
                 sFileName = fileName;
                 string strDate = strFolder + "\\" + DateTime.Now.ToString("yyyy-MM-dd");
                 string strFullName = CBase.fnGetLocalPath(strDate + "\\" + fileName);
-                // A new stream is opened only when today's file does not exist yet or when no
-                // stream is open, so repeated calls on the same day keep the open handle.
+                // A new stream is opened only when today's file does not exist yet, when no stream
+                // is open or when the open one is another file, so repeated calls for the same file
+                // keep the open handle. The old stream is closed only once the new one is open, so a
+                // failed open keeps writing to the old file and the next write tries again.
                 if (!File.Exists(strFullName))
                 {
-                    fnClose();
-
                     CBase.fnCreateFolder(strDate);
-                    mStream = File.Open(strFullName,
+                    FileStream stream = File.Open(strFullName,
                         FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                    fnClose();
+                    mStream = stream;
                     // Seeking to the end makes writes append, since OpenOrCreate would otherwise
                     // start writing at the beginning of an existing file.
                     mStream.Seek(0, SeekOrigin.End);
                 }
                 else
                 {
-                    if (null == mStream)
+                    if (null == mStream || sFullName != strFullName)
                     {
-                        mStream = File.Open(strFullName,
+                        FileStream stream = File.Open(strFullName,
                             FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                        fnClose();
+                        mStream = stream;
                         mStream.Seek(0, SeekOrigin.End);
                     }
                 }
+                sFullName = strFullName;
+                // Only the day of the month is stored, so a gap of exactly one month on the same
+                // day would not roll the file.
+                iCreateDay = System.DateTime.Now.Day;
             }
             catch (System.Exception ex)
             {
                 CLog.fnLog(ex.Message);
             }
-            // Only the day of the month is stored, so a gap of exactly one month on the same day
-            // would not roll the file.
-            iCreateDay = System.DateTime.Now.Day;
         }
 
         //传入字符写入

@@ -19,9 +19,9 @@ namespace TorvaNor
                 XmlDocument xml = new XmlDocument();
                 xml.XmlResolver = null;
                 xml.Load(strPath);
-                // Only the first child node of the document is parsed, so a leading XML
-                // declaration or comment would become the root instead of the element.
-                return fnParseXmlDocument(xml.FirstChild);
+                // The document element is parsed, so a leading XML declaration or comment is
+                // skipped.
+                return fnParseXmlDocument(xml.DocumentElement);
             }
             catch (System.Exception ex)
             {
@@ -52,12 +52,13 @@ namespace TorvaNor
                 XmlNode root = fnToXml(xml, cfg);
                 xml.AppendChild(root);
                 xml.Save(strPath);
-                // Returns the written XML text, or null for an empty path or any failure, without
-                // logging.
+                // Returns the written XML text, or null for an empty path or any failure, which is
+                // logged.
                 return xml.OuterXml;
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                CLog.fnLog(ex.Message);
                 return null;
             }
         }
@@ -75,7 +76,7 @@ namespace TorvaNor
                 // Relative names resolve under the Project folder next to the executable, not
                 // under the current directory.
                 xml.Load(System.Windows.Forms.Application.StartupPath + "\\Project\\" + strPath);
-                return fnParseXmlDocument(xml.FirstChild);
+                return fnParseXmlDocument(xml.DocumentElement);
             }
             catch (System.Exception ex)
             {
@@ -108,8 +109,9 @@ namespace TorvaNor
                 xml.Save(System.Windows.Forms.Application.StartupPath + "\\Project\\" + strPath);
                 return xml.OuterXml;
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                CLog.fnLog(ex.Message);
                 return null;
             }
         }

@@ -66,10 +66,10 @@ namespace TorvaNor
 
         public void fnSetCfg(CCfgBase cfg)
         {
-            Type dgvType = this.GetType();
-            // DoubleBuffered is protected, so it is set through reflection.
+            Type dgvType = mThis.GetType();
+            // DoubleBuffered is protected, so it is set on the grid through reflection.
             PropertyInfo pi = dgvType.GetProperty("DoubleBuffered", BindingFlags.Instance | BindingFlags.NonPublic);
-            pi.SetValue(this, true, null);
+            pi.SetValue(mThis, true, null);
             mcfgShow = cfg;
             fnSetHeader(new string[] { "Name", "Value", "Descript" });
 

@@ -9,6 +9,7 @@ namespace TorvaNor
     /// </summary>
     public class ControlLanguage : CBaseForm
     {
+        string mOldKey = "";
         public ControlLanguage()
         {
             InitializeComponent();
@@ -74,6 +75,11 @@ namespace TorvaNor
             }
         }
 
+        private void dgLanguage_CellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
+        {
+            mOldKey = (string)dgLanguage.Rows[e.RowIndex].Cells[0].Value;
+        }
+
         /// <summary>
         /// Column 0 holds the key and the other columns hold one language each, named after it, so
         /// the column name acts as the language key.
@@ -87,9 +93,9 @@ namespace TorvaNor
             string langText = langValue == null? "" : langValue.ToString();
             if (e.ColumnIndex == 0)
             {
-                // The old key is read by row position, which relies on the grid rows staying in
-                // the same order as fnGetStringNames.
-                string oldValue = CLanguage.Instance.fnGetStringNames()[e.RowIndex];
+                // The old key is the one the cell held when the edit began, so a sorted grid
+                // renames the right entry.
+                string oldValue = mOldKey;
                 CLanguage.Instance.fnChangeStringName(oldValue, curValue);
             }
             else
@@ -178,6 +184,7 @@ namespace TorvaNor
             this.dgLanguage.RowTemplate.Height = 27;
             this.dgLanguage.Size = new System.Drawing.Size(621, 225);
             this.dgLanguage.TabIndex = 0;
+            this.dgLanguage.CellBeginEdit += new System.Windows.Forms.DataGridViewCellCancelEventHandler(this.dgLanguage_CellBeginEdit);
             this.dgLanguage.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgLanguage_CellEndEdit);
             // 
             // tableLayoutPanel1

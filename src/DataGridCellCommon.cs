@@ -270,7 +270,7 @@ namespace TorvaNor
             rc.X = rc.X + rc.Width * 3 / 4;
             rc.Width = rc.Width / 4;
             Bounds = rc;
-            Visible = true;
+            Visible = bShow;
         }
         
         protected override void OnLeave(EventArgs e)
@@ -292,6 +292,7 @@ namespace TorvaNor
                 {
                     strPath = System.IO.Path.GetFullPath(ofd.FileName);
                 }
+                ofd.Dispose();
             }
             else if (miFileType == ELEditType.OutputFile)
             {
@@ -302,6 +303,7 @@ namespace TorvaNor
                 {
                     strPath = System.IO.Path.GetFullPath(ofd.FileName);
                 }
+                ofd.Dispose();
             }
             else if(miFileType == ELEditType.Folder)
             {
@@ -311,6 +313,7 @@ namespace TorvaNor
                 {
                     strPath = fdd.SelectedPath;
                 }
+                fdd.Dispose();
             }
 
             // Cancelled dialogs leave strPath null, so nothing is committed.
@@ -342,7 +345,7 @@ namespace TorvaNor
             rc.X = rc.X + rc.Width * 3 / 4;
             rc.Width = rc.Width / 4;
             Bounds = rc;
-            Visible = true;
+            Visible = bShow;
         }
 
         protected override void OnLeave(EventArgs e)
@@ -366,6 +369,7 @@ namespace TorvaNor
                 Visible = false;
                 base.OnLeave(e);
             }
+            cd.Dispose();
         }
     }
 }

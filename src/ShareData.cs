@@ -80,10 +80,18 @@ namespace TorvaNor
                 {
                     T t_one;
                     // Records were written as UTF-8 XML text and come back as strings, so they are
-                    // encoded again before being deserialized.
+                    // encoded again before being deserialized. A record of another type is
+                    // skipped and the rest are still read.
                     byte[] TTT = Encoding.UTF8.GetBytes(szContent[i]);
                     MemoryStream im = new MemoryStream(TTT);
-                    t_one = (T)xzSer.Deserialize(im);
+                    try
+                    {
+                        t_one = (T)xzSer.Deserialize(im);
+                    }
+                    catch (System.Exception)
+                    {
+                        continue;
+                    }
                     szTmpRet.Add(t_one);
                 }
             }
@@ -99,7 +107,8 @@ namespace TorvaNor
         /// 写入内容
         /// </summary>
         /// <param name="obj"></param>
-        public void fnWrite(object obj)
+        /// <returns>false when nothing was written</returns>
+        public bool fnWrite(object obj)
         {
             try
             {
@@ -110,10 +119,11 @@ namespace TorvaNor
                 // Only the used length of the buffer is decoded, because GetBuffer returns its
                 // whole unused capacity as well.
                 string strXml = Encoding.UTF8.GetString(im.GetBuffer(), 0, (int)im.Length);
-                m_memFile.fnWrite(strXml);
+                return m_memFile.fnWrite(strXml);
             }
             catch (System.Exception)
             {
+                return false;
             }
         }
     }
@@ -168,6 +178,7 @@ namespace TorvaNor
                 m_mappingfile = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateOrOpen(strName, iSize);
                 m_mappingAccess = m_mappingfile.CreateViewAccessor();
                 System.IO.MemoryMappedFiles.MemoryMappedViewStream stmWriter = m_mappingfile.CreateViewStream();
+                stmWriter.Dispose();
             }
             catch (System.Exception)
             {
@@ -182,6 +193,7 @@ namespace TorvaNor
         /// </summary>
         public bool fnWrite(String strWrite)
         {
+            bool bRet = false;
             m_mutex.WaitOne();
 
             try
@@ -206,15 +218,15 @@ namespace TorvaNor
                 iNowPos += strWrite.Length * 2;
 
                 m_mappingAccess.Write(4, iNowPos);
+                bRet = true;
             }
             catch (System.Exception)
             {
             }
 
-            // If the accessor is missing, the write fails inside the catch but true is still
-            // returned.
+            // If the accessor is missing, the write fails inside the catch and false is returned.
             m_mutex.ReleaseMutex();
-            return true;
+            return bRet;
         } 
 
         /// <summary>

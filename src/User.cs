@@ -110,7 +110,7 @@ namespace TorvaNor
                 return false;
             }
 
-            if (mRole > eRole)
+            if (mRole > eRole || mRole > fnGetUserRole(strName))
             {
                 MessageBox.Show("当前用户不能修改权限比自己高的用户");
                 return false;

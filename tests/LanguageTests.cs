@@ -66,7 +66,8 @@ namespace TorvaNor.Tests
                 Assert.Equal("Key1", grid.Rows[grid.Rows.Count - 1].Cells[0].Value);
 
                 fnEditCell(grid, grid.Rows.Count - 1, grid.Columns["Klingon"].Index, "nuqneH");
-                fnEditCell(grid, grid.Rows.Count - 1, 0, "Key2");
+                grid.Sort(grid.Columns[0], System.ComponentModel.ListSortDirection.Ascending);
+                fnEditCell(grid, grid.Rows.Cast<DataGridViewRow>().First(r => "Key1".Equals(r.Cells[0].Value)).Index, 0, "Key2");
                 Assert.Equal("Key2", CLanguage.Instance.fnGetStringNames().Last());
                 Assert.Equal("nuqneH", CLanguage.Instance.fnGetStringValue("Key2").Last());
 

@@ -57,9 +57,13 @@ namespace TorvaNor.Tests
                 log.fnWrite("lost;");
                 log.fnSetPath("TestLog", "run.log");
                 log.fnWrite("two;");
+                string day = folder + "/" + DateTime.Now.ToString("yyyy-MM-dd");
+                File.WriteAllText(day + "/other.log", "");
+                log.fnSetPath("TestLog", "other.log");
+                log.fnWrite("three;");
                 log.fnClose();
-                string file = folder + "/" + DateTime.Now.ToString("yyyy-MM-dd") + "/run.log";
-                Assert.Equal("one;two;", File.ReadAllText(file));
+                Assert.Equal("one;two;", File.ReadAllText(day + "/run.log"));
+                Assert.Equal("three;", File.ReadAllText(day + "/other.log"));
             }
             finally
             {

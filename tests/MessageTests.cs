@@ -189,6 +189,14 @@ namespace TorvaNor.Tests
             Assert.Equal(ERole.Engineer, view.m_RoleCurrent);
             User.Instance.mRole = ERole.Operator;
 
+            View open = new View("Open");
+            User.Instance.mRole = ERole.Unknow;
+            open.fnSendMessage(User.MSG_Role_Change, null, ERole.Unknow);
+            Assert.False(open.Enabled);
+            User.Instance.mRole = ERole.Operator;
+            open.fnSendMessage(User.MSG_Role_Change, null, ERole.Operator);
+            Assert.True(open.Enabled);
+
             CCfgBase edited = new CCfgBase();
             view.fnSendMessage(MsgDefine.Msg_TL_EventEditBegin, MsgDefine.UI_Views, edited);
             Assert.Equal("", edited.fnGetValue("Lamp", "none"));

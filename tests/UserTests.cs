@@ -80,6 +80,8 @@ namespace TorvaNor.Tests
             Assert.True(User.Instance.fnUpdateUser("eng", "b", "b", ERole.Operator));
             Assert.Equal(ERole.Operator, User.Instance.fnGetUserRole("eng"));
             Assert.Equal(ERole.Operator, User.Instance.fnCheckUser("eng", "b"));
+            fnRefused(() => User.Instance.fnUpdateUser("boss", "x", "x", ERole.Operator));
+            Assert.Equal(ERole.Admin, User.Instance.fnGetUserRole("boss"));
 
             User.Instance.mRole = ERole.Admin;
             fnRefused(() => User.Instance.fnDeleteUser("boss"));
