@@ -85,13 +85,13 @@ namespace TorvaNor
         {
             // Climbs to the root and broadcasts down from there, so every node in the tree can
             // answer, including the sender.
-            if (((IBase)this).miParent != null)
+            if (this.miParent != null)
             {
-                return ((IBase)this).miParent.fnUploadMessage(strMsg, obj1, obj2, ob3);
+                return this.miParent.fnUploadMessage(strMsg, obj1, obj2, ob3);
             }
             else
             {
-                return ((IBase)this).fnSendMessage(strMsg, obj1, obj2, ob3);
+                return this.fnSendMessage(strMsg, obj1, obj2, ob3);
             }
         }
         #endregion

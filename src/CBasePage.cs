@@ -99,13 +99,13 @@ namespace TorvaNor
         */
         public virtual object fnUploadMessage(string strMsg, object obj1 = null, object obj2 = null, object ob3 = null)
         {
-            if (((IBase)this).miParent != null)
+            if (this.miParent != null)
             {
-                return ((IBase)this).miParent.fnUploadMessage(strMsg, obj1, obj2, ob3);
+                return this.miParent.fnUploadMessage(strMsg, obj1, obj2, ob3);
             }
             else
             {
-                return ((IBase)this).fnSendMessage(strMsg, obj1, obj2, ob3);
+                return this.fnSendMessage(strMsg, obj1, obj2, ob3);
             }
         }
         /*

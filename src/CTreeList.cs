@@ -203,9 +203,9 @@ namespace TorvaNor
                     return null;
             }
 
-            // Matches the attribute text to enum names from Text up to value 7; a type that is
+            // Matches the attribute text to enum names from Text up to End; a type that is
             // missing from mdEdit would throw here.
-            for (ELEditType iType = ELEditType.Text; (int)iType < 8; iType++)
+            for (ELEditType iType = ELEditType.Text; iType < ELEditType.End; iType++)
 			{
                 if (cellType == iType.ToString())
                 {

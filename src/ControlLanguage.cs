@@ -34,7 +34,7 @@ namespace TorvaNor
         {
             // Only the first row whose key equals the text box is removed; the return also stops
             // the loop before the row collection changes again during enumeration.
-            foreach (DataGridViewRow row in (System.Collections.IEnumerable)(dgLanguage.Rows))
+            foreach (DataGridViewRow row in dgLanguage.Rows)
             {
                 if( row.Cells[0].Value.ToString() == tbValue.Text)
                 {
@@ -63,7 +63,7 @@ namespace TorvaNor
             {
                 // Columns are matched by Name, which is set to the language name when the column
                 // is added, so the "Item" key column matches only if the text box holds "Item".
-                foreach (DataGridViewColumn col in (System.Collections.IEnumerable)(dgLanguage.Columns))
+                foreach (DataGridViewColumn col in dgLanguage.Columns)
                 {
                     if (col.Name == tbValue.Text)
                     {
