@@ -28,12 +28,11 @@ namespace TorvaNor
         public virtual IFun fnCopy() { return null; }
 
         /// <summary>
-        /// Milliseconds since the clock epoch minus accumulated pause time; 10000 ticks make one
-        /// millisecond.
+        /// Milliseconds since the clock epoch minus accumulated pause time.
         /// </summary>
         public virtual long fnGetTick()
         {
-            return (DateTime.Now.Ticks - m_dwPauseTime) / 10000;
+            return (DateTime.Now.Ticks - m_dwPauseTime) / TimeSpan.TicksPerMillisecond;
         }
         /// <summary>
         /// While paused this blocks in 100 ms steps, then sleeps the full delay; stopping does not

@@ -20,7 +20,7 @@ namespace TorvaNor
             get { return m_MenSize; }
             set { m_MenSize = value; }
         }       
-        private int m_MenSize = 5 * 1024 * 1024;
+        private int m_MenSize = CMemoryFile.SHAREFILE_MAXSIZE;
 
         /// <summary>
         /// 共享名称
