@@ -69,7 +69,7 @@ namespace TorvaNor
         {
             try
             {
-                return Newtonsoft.Json.JsonConvert.SerializeObject(obj);;
+                return Newtonsoft.Json.JsonConvert.SerializeObject(obj);
             }
             catch(Exception e)
             {

@@ -62,9 +62,7 @@ namespace TorvaNor
                 base.Paint(graphics, clipBounds, cellBounds, rowIndex, cellState, "", "", errorText, cellStyle, advancedBorderStyle, paintParts);
                 graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
 
-                mbText.Color = Color.Gray;
-                // This assignment overrides the gray set just above; text colour follows selection
-                // state.
+                // Text colour follows selection state.
                 mbText.Color = Selected ? cellStyle.SelectionForeColor : cellStyle.ForeColor;
                 msfText.Alignment = StringAlignment.Near;
                 msfText.LineAlignment = StringAlignment.Center;
@@ -114,13 +112,9 @@ namespace TorvaNor
                 return base.GetPreferredSize(graphics, cellStyle, this.RowIndex, constraintSize);
             }
 
-            int width = DataGridView.Columns[ColumnIndex].Width;
             graphics.PageUnit = GraphicsUnit.Pixel;
             SizeF sizef = graphics.MeasureString(this.Value.ToString(), cellStyle.Font);
-
-            Size se = base.GetPreferredSize(graphics, cellStyle, this.RowIndex, constraintSize);
-            Size sz = new Size((int)sizef.Width + miOffset * fnGetDeep() + miOffset, (int)sizef.Height);
-            return sz;
+            return new Size((int)sizef.Width + miOffset * fnGetDeep() + miOffset, (int)sizef.Height);
         }
         /// <summary>
         /// Root cells have depth 1 and each parent adds 1; the recursion assumes the parent chain

@@ -62,8 +62,7 @@ namespace TorvaNor
             try
             {
                 Regex rg = new Regex(Reg);
-                string strRes = rg.Replace(Src, strNew);
-                return strRes;
+                return rg.Replace(Src, strNew);
             }
             catch (Exception ) { }
             return "";

@@ -73,12 +73,10 @@ namespace TorvaNor
             mcfgShow = cfg;
             fnSetHeader(new string[] { "Name", "Value", "Descript" });
 
-            int iRowCounts = cfg.fnGetAllNodeCounts() - 1;
-            CDataGridCell preSib = null;
             CDataGridRow rowItem = new CDataGridRow(this);
             // Only the root row goes into the grid; its descendants are built but stay out of the
             // grid until they are expanded.
-            preSib = rowItem.fnShowCfg(null, preSib, mcfgShow);
+            rowItem.fnShowCfg(null, null, mcfgShow);
             mThis.Rows.Add(rowItem);
             
         }
@@ -317,8 +315,7 @@ namespace TorvaNor
                 else
                 {
                     Rectangle rc = cell.fnGetEditorRect();
-                    CBaseUI editControl = null;
-                    editControl = fnGetControlByCell(e.RowIndex, e.ColumnIndex, e.Clicks);
+                    CBaseUI editControl = fnGetControlByCell(e.RowIndex, e.ColumnIndex, e.Clicks);
                     if (editControl != null)
                     {
                         editControl.Bounds = rc;

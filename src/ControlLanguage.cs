@@ -95,8 +95,7 @@ namespace TorvaNor
             {
                 // The old key is the one the cell held when the edit began, so a sorted grid
                 // renames the right entry.
-                string oldValue = mOldKey;
-                CLanguage.Instance.fnChangeStringName(oldValue, curValue);
+                CLanguage.Instance.fnChangeStringName(mOldKey, curValue);
             }
             else
             {

@@ -82,8 +82,7 @@ namespace TorvaNor
                     // Records were written as UTF-8 XML text and come back as strings, so they are
                     // encoded again before being deserialized. A record of another type is
                     // skipped and the rest are still read.
-                    byte[] TTT = Encoding.UTF8.GetBytes(szContent[i]);
-                    MemoryStream im = new MemoryStream(TTT);
+                    MemoryStream im = new MemoryStream(Encoding.UTF8.GetBytes(szContent[i]));
                     try
                     {
                         t_one = (T)xzSer.Deserialize(im);
