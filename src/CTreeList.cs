@@ -18,21 +18,21 @@ namespace TorvaNor
         private ITreeListCellClick m_iCellClicked = null; //增加对外的的 响应事件
 
         private ContextMenuStrip mrcMenu = new ContextMenuStrip();
-        private DataGridView mThis = new DataGridView();
+        private DataGridView mGrid = new DataGridView();
         private Dictionary<ELEditType,IEditControl> mdEdit = new Dictionary<ELEditType,IEditControl>();
         private CCfgBase mcfgCopy = null;
         public CTreeList()
         {
-            mThis.AllowUserToAddRows = false;
-            mThis.AllowUserToDeleteRows = false;
-            mThis.ReadOnly = true;
-            mThis.RowHeadersVisible = false;
-            mThis.Dock = DockStyle.Fill;
-            mThis.MultiSelect = false;
-            Controls.Add(mThis);
+            mGrid.AllowUserToAddRows = false;
+            mGrid.AllowUserToDeleteRows = false;
+            mGrid.ReadOnly = true;
+            mGrid.RowHeadersVisible = false;
+            mGrid.Dock = DockStyle.Fill;
+            mGrid.MultiSelect = false;
+            Controls.Add(mGrid);
 
-            mThis.CellMouseClick += new DataGridViewCellMouseEventHandler(OnCellMouseClick);
-            mThis.CellMouseDoubleClick += new DataGridViewCellMouseEventHandler(OnCellMouseClick);
+            mGrid.CellMouseClick += new DataGridViewCellMouseEventHandler(OnCellMouseClick);
+            mGrid.CellMouseDoubleClick += new DataGridViewCellMouseEventHandler(OnCellMouseClick);
 
             fnInitEditor();
         }
@@ -43,12 +43,12 @@ namespace TorvaNor
         }
         public void fnSetHeader(string[] header)
         {
-            mThis.Columns.Clear();
+            mGrid.Columns.Clear();
             foreach(var item in header)
             {
-                mThis.Columns.Add(item, item);
+                mGrid.Columns.Add(item, item);
             }
-            foreach (DataGridViewColumn item in mThis.Columns)
+            foreach (DataGridViewColumn item in mGrid.Columns)
             {
                 item.SortMode = DataGridViewColumnSortMode.NotSortable;
             }
@@ -56,20 +56,20 @@ namespace TorvaNor
 
         public void fnResizeHeader()
         {
-            foreach (DataGridViewColumn item in mThis.Columns)
+            foreach (DataGridViewColumn item in mGrid.Columns)
             {
                 // Integer division spreads the width evenly; for example, a width of 100 over 3
                 // columns gives 33 each and leaves 1 pixel spare.
-                item.Width = mThis.Width / mThis.Columns.Count;
+                item.Width = mGrid.Width / mGrid.Columns.Count;
             }
         }
 
         public void fnSetCfg(CCfgBase cfg)
         {
-            Type dgvType = mThis.GetType();
+            Type dgvType = mGrid.GetType();
             // DoubleBuffered is protected, so it is set on the grid through reflection.
             PropertyInfo pi = dgvType.GetProperty("DoubleBuffered", BindingFlags.Instance | BindingFlags.NonPublic);
-            pi.SetValue(mThis, true, null);
+            pi.SetValue(mGrid, true, null);
             mcfgShow = cfg;
             fnSetHeader(new string[] { "Name", "Value", "Descript" });
 
@@ -77,7 +77,7 @@ namespace TorvaNor
             // Only the root row goes into the grid; its descendants are built but stay out of the
             // grid until they are expanded.
             rowItem.fnShowCfg(null, null, mcfgShow);
-            mThis.Rows.Add(rowItem);
+            mGrid.Rows.Add(rowItem);
             
         }
 
@@ -87,9 +87,9 @@ namespace TorvaNor
         /// </summary>
         public void fnUpdateCfg()
         {
-            for (int i = 0; i < mThis.Rows.Count; i++)
+            for (int i = 0; i < mGrid.Rows.Count; i++)
             {
-                CDataGridRow row = (CDataGridRow)mThis.Rows[i];
+                CDataGridRow row = (CDataGridRow)mGrid.Rows[i];
                 row.Cells[0].Value = row.mcfg.Name;
                 row.Cells[1].Value = row.mcfg.Value;
                 row.Cells[2].Value = row.mcfg.Descript;
@@ -98,9 +98,9 @@ namespace TorvaNor
 
         public CCfgBase fnGetSelectedCfg()
         {
-            if (mThis.SelectedCells.Count > 0)
+            if (mGrid.SelectedCells.Count > 0)
             {
-                return ((CDataGridCell)mThis.SelectedCells[0]).mpCurCfg;
+                return ((CDataGridCell)mGrid.SelectedCells[0]).mpCurCfg;
             }
             return null;
         }
@@ -117,9 +117,9 @@ namespace TorvaNor
             {
                 cfg = new CCfgBase(this.mcfgShow);
                 cfg.SubNodes.Clear();
-                for (int i = 0; i < mThis.Rows.Count; i++)
+                for (int i = 0; i < mGrid.Rows.Count; i++)
                 {
-                    CDataGridRow tmpRow = (CDataGridRow)mThis.Rows[i];
+                    CDataGridRow tmpRow = (CDataGridRow)mGrid.Rows[i];
                     if (tmpRow.mpParent == null)
                     {
                         cfg = this.fnGetCfg(tmpRow);
@@ -148,42 +148,42 @@ namespace TorvaNor
             CEditText editText = new CEditText();
             fnAddChild(editText);
             this.mdEdit.Add(ELEditType.Text, editText);//将编辑控件加入到Form和Dict中
-            mThis.Controls.Add(editText);
+            mGrid.Controls.Add(editText);
 
             CEditMenu editMenu = new CEditMenu();
             fnAddChild(editMenu);
             this.mdEdit.Add(ELEditType.Menu, editMenu);
-            mThis.Controls.Add(editMenu);
+            mGrid.Controls.Add(editMenu);
 
             CEditRadio editRadio = new CEditRadio();
             fnAddChild(editRadio);
             mdEdit.Add(ELEditType.Radio, editRadio);
-            mThis.Controls.Add(editRadio);
+            mGrid.Controls.Add(editRadio);
 
             CEditFile editInputFile = new CEditFile(ELEditType.InputFile);
             fnAddChild(editInputFile);
             this.mdEdit.Add(ELEditType.InputFile, editInputFile);
-            mThis.Controls.Add(editInputFile);
+            mGrid.Controls.Add(editInputFile);
 
             CEditFile editOutputFile = new CEditFile(ELEditType.OutputFile);
             fnAddChild(editOutputFile);
             this.mdEdit.Add(ELEditType.OutputFile, editOutputFile);
-            mThis.Controls.Add(editOutputFile);
+            mGrid.Controls.Add(editOutputFile);
 
             CEditFile editFolder = new CEditFile(ELEditType.Folder);
             fnAddChild(editFolder);
             this.mdEdit.Add(ELEditType.Folder, editFolder);
-            mThis.Controls.Add(editFolder);
+            mGrid.Controls.Add(editFolder);
 
             CEditColor editColor = new CEditColor();
             fnAddChild(editColor);
             this.mdEdit.Add(ELEditType.Color, editColor);
-            mThis.Controls.Add(editColor);
+            mGrid.Controls.Add(editColor);
         }
 
         protected CBaseUI fnGetControlByCell(int iRow, int iCol , int iClicks)
         {
-            CDataGridRow row = (CDataGridRow)mThis.Rows[iRow];
+            CDataGridRow row = (CDataGridRow)mGrid.Rows[iRow];
 
             string cellType = "";
             switch (iCol)
@@ -249,13 +249,13 @@ namespace TorvaNor
                 foreach (CDataGridRow subRow in row.mlSubRow)
                 {
                     iIndex = iIndex + 1;
-                    if (mThis.Rows.Contains(subRow))
+                    if (mGrid.Rows.Contains(subRow))
                     {
                         fnShowCreateCfg(subRow, ref iIndex);
                     }
                     else
                     {
-                        mThis.Rows.Insert(iIndex, subRow);
+                        mGrid.Rows.Insert(iIndex, subRow);
                     }
                 }
             }
@@ -278,7 +278,7 @@ namespace TorvaNor
                     break;
                 }
             }
-            mThis.Rows.Insert(row.Index, subRow);
+            mGrid.Rows.Insert(row.Index, subRow);
         }
 
         public void fnDeleteCfg(CDataGridRow row)
@@ -286,7 +286,7 @@ namespace TorvaNor
             int index = 0;
             // Collapses first so the descendant rows leave the grid along with the row.
             fnExpand(row,false,ref index);
-            mThis.Rows.Remove(row);
+            mGrid.Rows.Remove(row);
             if (row.mpParent != null)
             {
                 row.mpParent.mcfg.fnRemoveNode(row.mcfg);
@@ -298,7 +298,7 @@ namespace TorvaNor
         {
             if (e.RowIndex == -1 || e.ColumnIndex == -1) return;
 
-            CDataGridRow curRow = (CDataGridRow)mThis.Rows[e.RowIndex];
+            CDataGridRow curRow = (CDataGridRow)mGrid.Rows[e.RowIndex];
             CDataGridCell cell = (CDataGridCell)curRow.Cells[e.ColumnIndex];
             if (this.m_iCellClicked != null)
             {
@@ -349,9 +349,9 @@ namespace TorvaNor
                 foreach (var item in row.mlSubRow)
                 {
                     iIndex = iIndex + 1;
-                    if (!this.mThis.Rows.Contains(item))
+                    if (!this.mGrid.Rows.Contains(item))
                     {
-                        this.mThis.Rows.Insert(iIndex, item);
+                        this.mGrid.Rows.Insert(iIndex, item);
                         fnExpand(item, item.mbExpand,ref iIndex);
                     }
                 }
@@ -360,9 +360,9 @@ namespace TorvaNor
             {
                 foreach (var item in row.mlSubRow)
                 {
-                    if (this.mThis.Rows.Contains(item))
+                    if (this.mGrid.Rows.Contains(item))
                     {
-                        this.mThis.Rows.Remove(item);
+                        this.mGrid.Rows.Remove(item);
                         fnExpand(item, bExpand,ref iIndex);        
                     }
                 }    
@@ -377,10 +377,10 @@ namespace TorvaNor
             row.mbExpand = bExpand;
             if (bExpand)
             {
-                if (!this.mThis.Rows.Contains(row)) 
+                if (!this.mGrid.Rows.Contains(row)) 
                 {
                     iIndex = iIndex + 1;
-                    this.mThis.Rows.Insert(iIndex, row);
+                    this.mGrid.Rows.Insert(iIndex, row);
                 }
                 else
                 {
@@ -396,9 +396,9 @@ namespace TorvaNor
                 // A collapse called with index 0 keeps the starting row and removes only its
                 // descendants.
                 if (iIndex != 0) {
-                    if (this.mThis.Rows.Contains(row))
+                    if (this.mGrid.Rows.Contains(row))
                     {
-                        this.mThis.Rows.Remove(row);
+                        this.mGrid.Rows.Remove(row);
                     }
                 }
                 foreach (var item in row.mlSubRow)
@@ -531,11 +531,11 @@ namespace TorvaNor
             this.Cells.Add(new CDataGridCell(cfg.Descript, cfg));
             this.Resizable = DataGridViewTriState.False;
             CDataGridCell preSib = null;
-            foreach (var subCnfg in cfg.SubNodes)
+            foreach (var subCfg in cfg.SubNodes)
             {
                 CDataGridRow subRow = new CDataGridRow(mTreeList);
                 subRow.mpParent = this;
-                preSib = subRow.fnShowCfg(curCell, preSib, subCnfg);
+                preSib = subRow.fnShowCfg(curCell, preSib, subCfg);
                 this.mlSubRow.Add(subRow);
             }
             return curCell;
