@@ -179,11 +179,11 @@ namespace TorvaNor
             }
             return null;
         }
-        public CCfgBase fnGetNodeByValue(String csName)
+        public CCfgBase fnGetNodeByValue(String csValue)
         {
             for (int i = 0; i < SubNodes.Count; i++)
             {
-                if (SubNodes[i].Value == csName)
+                if (SubNodes[i].Value == csValue)
                 {
                     return SubNodes[i];
                 }

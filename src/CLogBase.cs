@@ -179,15 +179,15 @@ namespace TorvaNor
             Method = "";
         }
 
-        public ST_LOG(string sProject, string sLevel, string sAddr, string sTitle, string sComment)
+        public ST_LOG(string sProject, string sLevel, string sFile, string sMethod, string sComment)
         {
-            File = sAddr;
+            File = sFile;
             Comment = sComment;
             ProcessID = System.Diagnostics.Process.GetCurrentProcess().Id;
             Level = sLevel;
             ThreadID = System.Threading.Thread.CurrentThread.ManagedThreadId;
             Time = DateTime.Now;
-            Method = sTitle;
+            Method = sMethod;
         }
 
         /// <summary>

@@ -19,13 +19,13 @@ namespace TorvaNor
             FileInfo[] szFiles = theFolder.GetFiles("*.dll");
             for (int i = 0; i < szFiles.Length; i++)
             {
-                IExtern extern2 = IExtern.fnLoad(szFiles[i].FullName);
-                if (null != extern2)
+                IExtern ex = IExtern.fnLoad(szFiles[i].FullName);
+                if (null != ex)
                 {
-                    szExterns.Add(extern2);
+                    szExterns.Add(ex);
                     // Date is the DLL's last write time, set after loading because the plug-in's
                     // constructor clears it.
-                    extern2.Date = szFiles[i].LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss");
+                    ex.Date = szFiles[i].LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss");
                 }
             }
 

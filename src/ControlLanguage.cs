@@ -86,7 +86,7 @@ namespace TorvaNor
         /// </summary>
         private void dgLanguage_CellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
-            string curValue = dgLanguage.Rows[e.RowIndex].Cells[0].Value.ToString();
+            string curKey = dgLanguage.Rows[e.RowIndex].Cells[0].Value.ToString();
             string langKey = dgLanguage.Columns[e.ColumnIndex].Name;
             object langValue = dgLanguage.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
             // A cell cleared by the user has a null value and is stored as an empty string.
@@ -95,11 +95,11 @@ namespace TorvaNor
             {
                 // The old key is the one the cell held when the edit began, so a sorted grid
                 // renames the right entry.
-                CLanguage.Instance.fnChangeStringName(mOldKey, curValue);
+                CLanguage.Instance.fnChangeStringName(mOldKey, curKey);
             }
             else
             {
-                CLanguage.Instance.fnUpdateString(curValue, langKey, langText);
+                CLanguage.Instance.fnUpdateString(curKey, langKey, langText);
             }
         }
 

@@ -17,10 +17,10 @@ namespace TorvaNor
         [Description("这是共享内容数据池的大小")]
         public int MemSize
         {
-            get { return m_MenSize; }
-            set { m_MenSize = value; }
+            get { return m_MemSize; }
+            set { m_MemSize = value; }
         }       
-        private int m_MenSize = CMemoryFile.SHAREFILE_MAXSIZE;
+        private int m_MemSize = CMemoryFile.SHAREFILE_MAXSIZE;
 
         /// <summary>
         /// 共享名称

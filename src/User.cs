@@ -41,19 +41,19 @@ namespace TorvaNor
 
         public ERole fnCheckUser(string strName, string strPwd)
         {
-            CCfgBase User = mcfgUser.fnGetNodeByName(strName);
-            if (User == null)
+            CCfgBase cfgUser = mcfgUser.fnGetNodeByName(strName);
+            if (cfgUser == null)
             {
                 MessageBox.Show("此用户不存在");
                 return ERole.Unknow;
             }
-            string strEncript = fnCalcMd5(strPwd);
-            if (User.Value != strEncript)
+            string strPwdMd5 = fnCalcMd5(strPwd);
+            if (cfgUser.Value != strPwdMd5)
             {
                 MessageBox.Show("用户或密码不正确");
                 return ERole.Unknow;
             }
-            string strRole = User.fnGetAttribute(MsgDefine.UI_Role);
+            string strRole = cfgUser.fnGetAttribute(MsgDefine.UI_Role);
             for (ERole RoleTmp = ERole.Super; RoleTmp < ERole.Unknow; RoleTmp++)
             {
                 if (strRole == RoleTmp.ToString())
@@ -89,9 +89,9 @@ namespace TorvaNor
                 MessageBox.Show("当前用户不能新建权限比自己高的用户");
                 return false;
             }
-            CCfgBase User = new CCfgBase(strName, fnCalcMd5(strPwd));
-            User.fnSetAttribute(MsgDefine.UI_Role, eRole.ToString());
-            mcfgUser.fnAddNode(User);
+            CCfgBase cfgUser = new CCfgBase(strName, fnCalcMd5(strPwd));
+            cfgUser.fnSetAttribute(MsgDefine.UI_Role, eRole.ToString());
+            mcfgUser.fnAddNode(cfgUser);
             return true;
         }
 
@@ -103,8 +103,8 @@ namespace TorvaNor
                 return false;
             }
 
-            CCfgBase User = mcfgUser.fnGetNodeByName(strName);
-            if (null == User)
+            CCfgBase cfgUser = mcfgUser.fnGetNodeByName(strName);
+            if (null == cfgUser)
             {
                 MessageBox.Show("此用户不存在。");
                 return false;
@@ -115,19 +115,19 @@ namespace TorvaNor
                 MessageBox.Show("当前用户不能修改权限比自己高的用户");
                 return false;
             }
-            User.Value = fnCalcMd5(strPwd);
-            User.fnSetAttribute(MsgDefine.UI_Role, eRole.ToString());
+            cfgUser.Value = fnCalcMd5(strPwd);
+            cfgUser.fnSetAttribute(MsgDefine.UI_Role, eRole.ToString());
             return true;
         }
 
         public  ERole fnGetUserRole(string strName)
         {
-            CCfgBase User = mcfgUser.fnGetNodeByName(strName);
-            if (User == null)
+            CCfgBase cfgUser = mcfgUser.fnGetNodeByName(strName);
+            if (cfgUser == null)
             {
                 return ERole.Unknow;
             }
-            string strRole = User.fnGetAttribute(MsgDefine.UI_Role);
+            string strRole = cfgUser.fnGetAttribute(MsgDefine.UI_Role);
             for (ERole RoleTmp = ERole.Super; RoleTmp < ERole.Unknow; RoleTmp++)
             {
                 if (strRole == RoleTmp.ToString())
@@ -150,13 +150,13 @@ namespace TorvaNor
                 return false;
             }
 
-            CCfgBase User = mcfgUser.fnGetNodeByName(strName);
-            if (null == User)
+            CCfgBase cfgUser = mcfgUser.fnGetNodeByName(strName);
+            if (null == cfgUser)
             {
                 MessageBox.Show("没有此用户");
                 return false;
             }
-            mcfgUser.fnRemoveNode(User);
+            mcfgUser.fnRemoveNode(cfgUser);
             return true;
             
         }
@@ -186,12 +186,12 @@ namespace TorvaNor
         static public string fnCalcMd5(string strValue)
         {
             System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create();
-            byte[] b1 = System.Text.Encoding.Default.GetBytes(strValue);
-            byte[] b2 = md5.ComputeHash(b1);
+            byte[] bytes = System.Text.Encoding.Default.GetBytes(strValue);
+            byte[] hash = md5.ComputeHash(bytes);
             StringBuilder sb = new StringBuilder();
-            for (int i = 0; i < b2.Length; i++)
+            for (int i = 0; i < hash.Length; i++)
             {
-                sb.Append(b2[i].ToString("x2"));
+                sb.Append(hash[i].ToString("x2"));
             }
             return sb.ToString();
         }
