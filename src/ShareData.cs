@@ -176,8 +176,6 @@ namespace TorvaNor
                 m_iMaxSize = iSize;
                 m_mappingfile = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateOrOpen(strName, iSize);
                 m_mappingAccess = m_mappingfile.CreateViewAccessor();
-                System.IO.MemoryMappedFiles.MemoryMappedViewStream stmWriter = m_mappingfile.CreateViewStream();
-                stmWriter.Dispose();
             }
             catch (System.Exception)
             {
